@@ -442,9 +442,9 @@ namespace Welririx.Billing
         /// <returns></returns>
         public Result OnClickRefreshJournalRun()
         {
-            // Returns Success without reloading or redrawing anything.
+            // Redrawing the tab shown reloads the run first (InitialLoad of the tab).
             Result result = Result.Success;
-
+            result += DisplaySelectedJournalRunInformation();
             return result;
         }
         #endregion
