@@ -182,6 +182,8 @@ namespace Welririx.Billing
         private Result SetJournalRunTaskConditionInitialValues()
         {
             Result result = Result.Success;
+            // A new task starts from new settings; a given config replaces them afterwards.
+            _journalRunConfig = new JournalRunTaskCondition();
 
             if (_journalRunConfig != null)
             {
@@ -203,8 +205,6 @@ namespace Welririx.Billing
             }
             else
             {
-                // The field is only set by the TaskConfig setter, so this fails until settings
-                // have been deserialised.
                 result += new Result(this, AppletResultCodes.NULLComponent, ResultSeverity.Error, "JournalRunConfig is NULL in SetJournalRunTaskConditionInitialValues.");
             }
             return result;
