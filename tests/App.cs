@@ -28,18 +28,19 @@ namespace Welririx.Billing.Tests
             Environment.SetEnvironmentVariable("JournalDatabase", Path.Combine(m_Dir, "journal.db"));
             Environment.SetEnvironmentVariable("BillingBatchManagerSettings", Settings);
             m_Server = Process.Start(new ProcessStartInfo("bash", "-c \"exec ./run.sh " + Port + " > " + m_Dir + "/server.log 2>&1\"") { WorkingDirectory = sRoot, UseShellExecute = false });
-            for (int i = 0; ; i++)
+            for (int i = 0; i < 120; i++)
             {
                 try
                 {
                     using (HttpClient oClient = new HttpClient())
                     {
-                        if (oClient.GetAsync("http://127.0.0.1:" + Port + "/").Result.StatusCode != HttpStatusCode.BadGateway) break;
+                        if (oClient.GetAsync("http://127.0.0.1:" + Port + "/").Result.StatusCode != HttpStatusCode.BadGateway) return;
                     }
                 }
-                catch (AggregateException) when (i < 120) { }
+                catch (AggregateException) { }
                 Thread.Sleep(500);
             }
+            throw new TimeoutException("run.sh did not serve; see " + m_Dir + "/server.log");
         }
 
         public string Settings
