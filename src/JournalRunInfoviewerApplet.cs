@@ -353,9 +353,12 @@ namespace Welririx.Billing
             if (oRun != null)
             {
                 oRes += oRun.Load();
+                oRes += UpdateJournalRunInfo(ref oRun);
             }
-
-            oRes += UpdateJournalRunInfo(ref oRun);
+            else
+            {
+                oRes += new Result(this, AppletResultCodes.NULLComponent, ResultSeverity.Error, "Null object JournalRun in CompList in OnUpdateJournalRun().");
+            }
 
             return oRes;
         }
