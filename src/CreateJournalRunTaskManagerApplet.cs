@@ -60,7 +60,7 @@ namespace Welririx.Billing
 
             if (result.IsSuccess && p_sConfig != null)
             {
-                this.TaskConfig = Converter.CastToString(p_sConfig);
+                this.TaskConfig = p_sConfig;
             }
             if (result.IsSuccess)
             {
@@ -89,11 +89,10 @@ namespace Welririx.Billing
                 // Also overwrites the field with the state value, so the field is null when
                 // nothing was saved.
                 result = this.GetJournalRunStateValue(m_SVJOURNALRUNTASKCONDITION, out _journalRunConfig);
-                object obj = _journalRunConfig;
                 // When no settings are in state, this returns an empty string instead of XML.
-                if (result.IsSuccess && obj != null)
+                if (result.IsSuccess && _journalRunConfig != null)
                 {
-                    xs.Serialize(sw, obj);
+                    xs.Serialize(sw, _journalRunConfig);
                 }
                 return sb.ToString();
             }
@@ -133,11 +132,11 @@ namespace Welririx.Billing
             {
                 // Registers the journal run component under _JOURNALRUN;
                 // SetJournalRunTaskServerDetail finds it by that ID, so this must run before it.
-                IJournalRun m_JobRunSchedule = ServerApplication.NewComponent<IJournalRun>(CurrentUser);
+                IJournalRun objJournalRun = ServerApplication.NewComponent<IJournalRun>(CurrentUser);
 
-                if (m_JobRunSchedule != null)
+                if (objJournalRun != null)
                 {
-                    CompList.Add(m_JobRunSchedule, _JOURNALRUN);
+                    CompList.Add(objJournalRun, _JOURNALRUN);
                 }
                 else
                 {
@@ -213,20 +212,20 @@ namespace Welririx.Billing
         private Result SetJournalRunTaskServerDetail()
         {
             Result result = Result.Success;
-            IJournalRun pobjJobRun = (this.CompList.GetByID(_JOURNALRUN)) as IJournalRun;
-            if (pobjJobRun != null)
+            IJournalRun objJournalRun = this.CompList.GetByID(_JOURNALRUN) as IJournalRun;
+            if (objJournalRun != null)
             {
                 if (result.IsSuccess)
                 {
-                    System.Collections.Hashtable pobjConfigInfoHashTable = new System.Collections.Hashtable();
+                    System.Collections.Hashtable objConfigInfoHashTable = new System.Collections.Hashtable();
 
-                    result += pobjJobRun.GetBillingBatchManagerConfigInfo(_JOURNALRUNTASKXMLNode, ref pobjConfigInfoHashTable);
+                    result += objJournalRun.GetBillingBatchManagerConfigInfo(_JOURNALRUNTASKXMLNode, ref objConfigInfoHashTable);
 
                     // An empty table leaves CommitNumber unchanged and adds no error; only a table
                     // missing the key is an error.
-                    if (pobjConfigInfoHashTable.Count > 0)
+                    if (objConfigInfoHashTable.Count > 0)
                     {
-                        object objCommitNumber = pobjConfigInfoHashTable["CommitNumber"];
+                        object objCommitNumber = objConfigInfoHashTable["CommitNumber"];
                         if (objCommitNumber != null)
                         {
                             // CommitNumber comes from the server config table, so changing that
