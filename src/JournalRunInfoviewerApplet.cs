@@ -79,7 +79,7 @@ namespace Welririx.Billing
         /// The Exception tab markup must contain a grid with this ID. It is also the key for the
         /// grid state that is read when sorting.
         /// </summary>
-        private const string m_SYSYTEMEXCEPTIONGRID = "grdSystemExceptions";
+        private const string m_SYSTEMEXCEPTIONGRID = "grdSystemExceptions";
         private const string m_BATCHLOGSGRID = "grdBatchLog";
         #endregion
         #region Tab Constants
@@ -246,9 +246,8 @@ namespace Welririx.Billing
         /// <returns>Result</returns>
         protected override Result InitialLoad()
         {
-            // Delegates to the base initial load. The component lookup result is not used here.
+            // Delegates to the base initial load.
             Result oRes = Result.Success;
-            object oComponent = CompList.GetByID(m_JOURNALRUN);
             if (oRes.IsSuccess)
             {
                 oRes += base.InitialLoad();
@@ -620,7 +619,6 @@ namespace Welririx.Billing
                 
             if (oSection != null)
             {
-                Double dblRunTime = NullDefault.DoubleDefault;
                 string sTextMessage = NullDefault.StringDefault;
                 string sMessage2 = NullDefault.StringDefault;
                 string sTotalRunTime = NullDefault.StringDefault;
@@ -747,7 +745,7 @@ namespace Welririx.Billing
                 // fetch applies the grid's current sort.
                 FreeFormPager oPager = Welririx.Billing.BillingCommon.ProcessLog.GetSystemExceptions(oJournalRun.JournalRunKey, UserExceptionProcessType.Journal);
                 oPager.BeforePage += new EventHandler<PagerEventArgs>(this.OnBeforeSystemExceptionGridPage);
-                oRes += BindGrid(m_SYSYTEMEXCEPTIONGRID, oPager);
+                oRes += BindGrid(m_SYSTEMEXCEPTIONGRID, oPager);
             }
             else
             {
@@ -771,7 +769,7 @@ namespace Welririx.Billing
 
             try
             {
-                GridState state = GetControlValContaining<GridState>(m_SYSYTEMEXCEPTIONGRID);
+                GridState state = GetControlValContaining<GridState>(m_SYSTEMEXCEPTIONGRID);
                 //Set the order by property by hand.
                 FreeFormPager current = sender as FreeFormPager;
 
@@ -941,12 +939,9 @@ namespace Welririx.Billing
                 p_dtStopDate = p_dtStartDate;
             }
 
-            DateTime dtBeforeDelay = p_dtStopDate;
-            DateTime dtAfterDelay = p_dtStartDate;
-
             // The span is the stop time minus the start time, in ticks. A stop time before the
             // start gives a negative span, which GetFormatedTime shows by absolute value.
-            TimeSpan dtDifference = new TimeSpan(dtBeforeDelay.Ticks - dtAfterDelay.Ticks);
+            TimeSpan dtDifference = new TimeSpan(p_dtStopDate.Ticks - p_dtStartDate.Ticks);
 
             return GetFormatedTime(dtDifference);
         }
