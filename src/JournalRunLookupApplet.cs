@@ -99,12 +99,12 @@ namespace Welririx.Billing
             Result result = Result.Success;
             // The control is looked up by its decorated name, so the plain ID passed in must not
             // already carry the decoration.
-            object objtemp = GetControlValue(this.GetDecoratedName(p_ControlID));
-            if (objtemp != null)
+            object objControlValue = GetControlValue(this.GetDecoratedName(p_ControlID));
+            if (objControlValue != null)
             {
                 // A direct cast, so a control whose value is not a string throws rather than
                 // adding an error result.
-                p_ControlValue = (string)objtemp;
+                p_ControlValue = (string)objControlValue;
             }
             else {
                 result += new Result(this, AppletResultCodes.NOTFOUNDControl, ResultSeverity.Error, "Control " + p_ControlID + " value is null in GetFormControlValue");
